@@ -19,16 +19,16 @@ namespace ChangeSettingsRI2010
     {
         #region constants
 
-        const string SETTING_NODE = "setting";
-        const string ATTR_SERVER = "Datasource";
-        const string ATTR_DB = "Catalog";
-        const string ATTR_CAT = "Cat";
-        const string ATTR_XML_LOCATION = "XmlLocation";
-        const string ATTR_XML_LOC = "XmlLoc";
-        const string ATTR_XLS_LOCATION = "XlsLocation";
-        const string ATTR_XLS_LOC = "XlsLoc";
-        const string ATTR_WEB_URL_LOCATION = "Garranix_Intelligence_reportService_ReportingService";
-        const string ATTR_WEB_URL_LOC = "R_I_reportService_ReportingService";
+        internal const string SETTING_NODE = "setting";
+        internal const string ATTR_SERVER = "Datasource";
+        internal const string ATTR_DB = "Catalog";
+        internal const string ATTR_CAT = "Cat";
+        internal const string ATTR_XML_LOCATION = "XmlLocation";
+        internal const string ATTR_XML_LOC = "XmlLoc";
+        internal const string ATTR_XLS_LOCATION = "XlsLocation";
+        internal const string ATTR_XLS_LOC = "XlsLoc";
+        internal const string ATTR_WEB_URL_LOCATION = "Garranix_Intelligence_reportService_ReportingService";
+        internal const string ATTR_WEB_URL_LOC = "R_I_reportService_ReportingService";
         #endregion
 
         #region locale variabelen
@@ -79,7 +79,7 @@ namespace ChangeSettingsRI2010
             this.aantalVersies = iAantalVersies;
             this.Text = "Catalog" + this.nummer.ToString();
 
-            this.server = strServer;
+            this.txtBoxServer.Text = strServer;
             this.strDb = database;
 
             this.basisPath = strBasisPath;
@@ -320,8 +320,8 @@ namespace ChangeSettingsRI2010
                 this.cbxDatabase.Text = strDb;
                 this.catalog = this.cbxDatabase.Text.ToString().Trim();
 
-                // serverName is only set from txtBoxServer_TextChanged. It starts out empty, so
-                // the defaults below rest on whatever that handler last derived.
+                // serverName is derived by txtBoxServer_TextChanged from the server handed to the
+                // constructor or typed in the box.
                 int iPos = this.serverName.IndexOf("http");
                 if (iPos >= 0)
                 {
