@@ -197,6 +197,7 @@ namespace ChangeSettingsRI2010
             int aantalVersies = vorigeVersiePath.Length > 0 ? 2 : 1;
             string basisPath = this.txtBoxBasisPath.Text.Trim();
             string configFile = this.txtBoxConfigFile.Text.Trim();
+            string configPath = Path.Combine(basisPath, configFile);
             List<string[]> catalogs = new List<string[]>();
             for (int nummer = 1; nummer <= aantalCatalogs; nummer++)
             {
@@ -217,7 +218,7 @@ namespace ChangeSettingsRI2010
             try
             {
                 XmlDocument doc = new XmlDocument();
-                doc.Load(Path.Combine(basisPath, configFile));
+                doc.Load(configPath);
                 for (int nummer = 1; nummer <= aantalCatalogs; nummer++)
                 {
                     string[] namen = nummer == 1
@@ -226,7 +227,7 @@ namespace ChangeSettingsRI2010
                     for (int i = 0; i < namen.Length; i++)
                         ZetSetting(doc, namen[i], catalogs[nummer - 1][i]);
                 }
-                doc.Save(Path.Combine(basisPath, configFile));
+                doc.Save(configPath);
                 MessageBox.Show("De settings zijn gewijzigd.");
             }
             catch (Exception er)
