@@ -265,6 +265,8 @@ namespace ChangeSettingsRI2010
         #region Methodes
         private void Fill_databases()
         {
+            AdomdConnection cn = null;
+            AdomdDataReader rdr = null;
             try
             {
                 string sDatabase = string.Empty;
@@ -273,13 +275,12 @@ namespace ChangeSettingsRI2010
                 string strServerConnectionDef = string.Format(
                                         "Provider=MSOLAP.4;Persist Security Info=True;Initial Catalog={1};Data Source={0};Extended Properties=\"Client Cache Size=25\";Auto Synch Period=0;Default GUID Dialect=MDGUID_MDX;MDX Compatibility=1;Safety Options=2;MDX Missing Member Mode=Error",
                                         server, string.Empty);
-                AdomdConnection cn = new AdomdConnection(strServerConnectionDef);
+                cn = new AdomdConnection(strServerConnectionDef);
                 cn.Open();
                 AdomdCommand cmd = cn.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 // Each row describes one catalog on the server, and column 0 holds its name.
                 cmd.CommandText = "SELECT * FROM $System.DBSchema_catalogs";
-                AdomdDataReader rdr;
                 rdr = cmd.ExecuteReader();
 
                 // The list is rebuilt on load and every time the server box loses focus, so old
@@ -291,12 +292,15 @@ namespace ChangeSettingsRI2010
                     sDatabase = rdr.GetString(0);
                     this.cbxDatabase.Items.Add(sDatabase);
                 }
-                rdr.Dispose();
-                cn.Dispose();
             }
             catch (Exception er)
             {
                 MessageBox.Show(er.Message);
+            }
+            finally
+            {
+                if (rdr != null) rdr.Dispose();
+                if (cn != null) cn.Dispose();
             }
         }
         #endregion
@@ -344,13 +348,14 @@ namespace ChangeSettingsRI2010
             else if (iAantalCatalogs > 1 && aantalVersies > 1) 
             {
                 #region uitlezen .config naar labels
+                XmlTextReader reader = null;
                 try
                 {
 
                     // A relative configFile is resolved against vorigeVersiePath. The current
                     // directory changes for the whole process and is not restored.
                     System.IO.Directory.SetCurrentDirectory(vorigeVersiePath);
-                    XmlTextReader reader = new XmlTextReader(configFile);
+                    reader = new XmlTextReader(configFile);
                     //eerste .config element overslaan
                     reader.Read();
                     while (reader.Read())
@@ -361,10 +366,8 @@ namespace ChangeSettingsRI2010
                             {
                                 // Catalog 1 uses the unsuffixed setting names. Any other catalog
                                 // uses the short name plus its number, e.g. nummer 3 matches
-                                // "XlsLoc3", "Cat3" and "Datasource3". The long unsuffixed names
-                                // XlsLocation, XmlLocation and the web-service name match whatever
-                                // the number is.
-                                if (reader.GetAttribute(0).ToString() == ATTR_XLS_LOCATION || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_XLS_LOC + this.nummer.ToString())))
+                                // "XlsLoc3", "Cat3" and "Datasource3".
+                                if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_XLS_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_XLS_LOC + this.nummer.ToString())))
                                 {
                                     // Reads the setting's content up to its closing tag. If the
                                     // element holds more than one text node, the last one wins.
@@ -377,7 +380,7 @@ namespace ChangeSettingsRI2010
                                             this.xlsLocation = this.txtBoxXlsLocation.Text;
                                         }
                                 }
-                                else if (reader.GetAttribute(0).ToString() == ATTR_WEB_URL_LOCATION || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_WEB_URL_LOC + this.nummer.ToString())))
+                                else if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_WEB_URL_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_WEB_URL_LOC + this.nummer.ToString())))
                                 {
                                     while (reader.Read())
                                         if (reader.NodeType == XmlNodeType.EndElement)
@@ -388,7 +391,7 @@ namespace ChangeSettingsRI2010
                                             this.webUrl = this.txtBoxWebURL.Text;
                                         }
                                 }
-                                else if (reader.GetAttribute(0).ToString() == ATTR_XML_LOCATION || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_XML_LOC + this.nummer.ToString())))
+                                else if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_XML_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_XML_LOC + this.nummer.ToString())))
                                 {
                                     while (reader.Read())
                                         if (reader.NodeType == XmlNodeType.EndElement)
@@ -424,11 +427,14 @@ namespace ChangeSettingsRI2010
                             }
                         }
                     }
-                    reader.Close();
                 }
                 catch (Exception er)
                 {
                     MessageBox.Show(er.Message);
+                }
+                finally
+                {
+                    if (reader != null) reader.Close();
                 }
                 #endregion
             }
