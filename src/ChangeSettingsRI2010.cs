@@ -50,11 +50,11 @@ namespace ChangeSettingsRI2010
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label lblDatabase;
         private System.Windows.Forms.ComboBox cbxDatabase;
-        private System.Windows.Forms.Label lblPlan;
+        private System.Windows.Forms.Label lblXmlLocation;
         private System.Windows.Forms.TextBox txtBoxXmllocation;
         private System.Windows.Forms.Label lblXlsLocation;
         private System.Windows.Forms.TextBox txtBoxXlsLocation;
-        private System.Windows.Forms.Label lblStdReplocaltion;
+        private System.Windows.Forms.Label lblWebURL;
         private System.Windows.Forms.TextBox txtBoxWebURL;
         private System.Windows.Forms.Button btnCatalogToevoegen;
         private System.Windows.Forms.Button btnCatalogAnnuleren;
@@ -102,11 +102,11 @@ namespace ChangeSettingsRI2010
         {
             this.lblDatabase = new System.Windows.Forms.Label();
             this.cbxDatabase = new System.Windows.Forms.ComboBox();
-            this.lblPlan = new System.Windows.Forms.Label();
+            this.lblXmlLocation = new System.Windows.Forms.Label();
             this.txtBoxXmllocation = new System.Windows.Forms.TextBox();
             this.lblXlsLocation = new System.Windows.Forms.Label();
             this.txtBoxXlsLocation = new System.Windows.Forms.TextBox();
-            this.lblStdReplocaltion = new System.Windows.Forms.Label();
+            this.lblWebURL = new System.Windows.Forms.Label();
             this.txtBoxWebURL = new System.Windows.Forms.TextBox();
             this.btnCatalogToevoegen = new System.Windows.Forms.Button();
             this.btnCatalogAnnuleren = new System.Windows.Forms.Button();
@@ -134,14 +134,14 @@ namespace ChangeSettingsRI2010
             this.cbxDatabase.TabIndex = 1;
             this.cbxDatabase.SelectedIndexChanged += new System.EventHandler(this.cbxDatabase_SelectedIndexChanged);
             // 
-            // lblPlan
+            // lblXmlLocation
             // 
-            this.lblPlan.AutoSize = true;
-            this.lblPlan.Location = new System.Drawing.Point(49, 103);
-            this.lblPlan.Name = "lblPlan";
-            this.lblPlan.Size = new System.Drawing.Size(65, 13);
-            this.lblPlan.TabIndex = 2;
-            this.lblPlan.Text = "XmlLocation";
+            this.lblXmlLocation.AutoSize = true;
+            this.lblXmlLocation.Location = new System.Drawing.Point(49, 103);
+            this.lblXmlLocation.Name = "lblXmlLocation";
+            this.lblXmlLocation.Size = new System.Drawing.Size(65, 13);
+            this.lblXmlLocation.TabIndex = 2;
+            this.lblXmlLocation.Text = "XmlLocation";
             // 
             // txtBoxXmllocation
             // 
@@ -172,14 +172,14 @@ namespace ChangeSettingsRI2010
             this.txtBoxXlsLocation.TabIndex = 5;
             this.txtBoxXlsLocation.TextChanged += new System.EventHandler(this.txtBoxXlsLocation_TextChanged);
             // 
-            // lblStdReplocaltion
+            // lblWebURL
             // 
-            this.lblStdReplocaltion.AutoSize = true;
-            this.lblStdReplocaltion.Location = new System.Drawing.Point(23, 184);
-            this.lblStdReplocaltion.Name = "lblStdReplocaltion";
-            this.lblStdReplocaltion.Size = new System.Drawing.Size(91, 13);
-            this.lblStdReplocaltion.TabIndex = 6;
-            this.lblStdReplocaltion.Text = "WebService-URL";
+            this.lblWebURL.AutoSize = true;
+            this.lblWebURL.Location = new System.Drawing.Point(23, 184);
+            this.lblWebURL.Name = "lblWebURL";
+            this.lblWebURL.Size = new System.Drawing.Size(91, 13);
+            this.lblWebURL.TabIndex = 6;
+            this.lblWebURL.Text = "WebService-URL";
             // 
             // txtBoxWebURL
             // 
@@ -244,11 +244,11 @@ namespace ChangeSettingsRI2010
             this.Controls.Add(this.btnCatalogAnnuleren);
             this.Controls.Add(this.btnCatalogToevoegen);
             this.Controls.Add(this.txtBoxWebURL);
-            this.Controls.Add(this.lblStdReplocaltion);
+            this.Controls.Add(this.lblWebURL);
             this.Controls.Add(this.txtBoxXlsLocation);
             this.Controls.Add(this.lblXlsLocation);
             this.Controls.Add(this.txtBoxXmllocation);
-            this.Controls.Add(this.lblPlan);
+            this.Controls.Add(this.lblXmlLocation);
             this.Controls.Add(this.cbxDatabase);
             this.Controls.Add(this.lblDatabase);
             this.Name = "FrmCatalog";
