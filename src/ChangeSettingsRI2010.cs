@@ -67,14 +67,14 @@ namespace ChangeSettingsRI2010
             InitializeComponent();
         }
         /// <summary>
-        /// aantal is this catalog's number. It is shown in the title and picks the suffixed config
+        /// nummer is this catalog's number. It is shown in the title and picks the suffixed config
         /// settings. iAantalCatalogs and iAantalVersies choose where defaults come from.
         /// </summary>
-        public FrmCatalog(int iAantalVersies,int aantal, int iAantalCatalogs, string strServer, string strBasisPath, string strVersiePath, string strConfigFile,string database)
+        public FrmCatalog(int iAantalVersies,int nummer, int iAantalCatalogs, string strServer, string strBasisPath, string strVersiePath, string strConfigFile,string database)
         {
             InitializeComponent();
 
-            this.nummer = aantal;
+            this.nummer = nummer;
             this.iAantalCatalogs = iAantalCatalogs;
             this.aantalVersies = iAantalVersies;
             this.Text = "Catalog" + this.nummer.ToString();
