@@ -322,7 +322,7 @@ namespace ChangeSettingsRI2010
                 // Setting Text need not raise SelectedIndexChanged, so catalog is copied
                 // explicitly.
                 this.cbxDatabase.Text = strDb;
-                this.catalog = this.cbxDatabase.Text.ToString().Trim();
+                this.catalog = this.cbxDatabase.Text.Trim();
 
                 // serverName is derived by txtBoxServer_TextChanged from the server handed to the
                 // constructor or typed in the box.
@@ -367,7 +367,7 @@ namespace ChangeSettingsRI2010
                                 // Catalog 1 uses the unsuffixed setting names. Any other catalog
                                 // uses the short name plus its number, e.g. nummer 3 matches
                                 // "XlsLoc3", "Cat3" and "Datasource3".
-                                if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_XLS_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_XLS_LOC + this.nummer.ToString())))
+                                if ((this.nummer == 1 && reader.GetAttribute(0) == ATTR_XLS_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0) == (ATTR_XLS_LOC + this.nummer.ToString())))
                                 {
                                     // Reads the setting's content up to its closing tag. If the
                                     // element holds more than one text node, the last one wins.
@@ -376,52 +376,52 @@ namespace ChangeSettingsRI2010
                                             break;
                                         else if (reader.NodeType == XmlNodeType.Text)
                                         {
-                                            this.txtBoxXlsLocation.Text = reader.Value.ToString().Trim();
+                                            this.txtBoxXlsLocation.Text = reader.Value.Trim();
                                             this.xlsLocation = this.txtBoxXlsLocation.Text;
                                         }
                                 }
-                                else if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_WEB_URL_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_WEB_URL_LOC + this.nummer.ToString())))
+                                else if ((this.nummer == 1 && reader.GetAttribute(0) == ATTR_WEB_URL_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0) == (ATTR_WEB_URL_LOC + this.nummer.ToString())))
                                 {
                                     while (reader.Read())
                                         if (reader.NodeType == XmlNodeType.EndElement)
                                             break;
                                         else if (reader.NodeType == XmlNodeType.Text)
                                         {
-                                            this.txtBoxWebURL.Text = reader.Value.ToString().Trim();
+                                            this.txtBoxWebURL.Text = reader.Value.Trim();
                                             this.webUrl = this.txtBoxWebURL.Text;
                                         }
                                 }
-                                else if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_XML_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_XML_LOC + this.nummer.ToString())))
+                                else if ((this.nummer == 1 && reader.GetAttribute(0) == ATTR_XML_LOCATION) || (this.nummer != 1 && reader.GetAttribute(0) == (ATTR_XML_LOC + this.nummer.ToString())))
                                 {
                                     while (reader.Read())
                                         if (reader.NodeType == XmlNodeType.EndElement)
                                             break;
                                         else if (reader.NodeType == XmlNodeType.Text)
                                         {
-                                            this.txtBoxXmllocation.Text = reader.Value.ToString().Trim();
+                                            this.txtBoxXmllocation.Text = reader.Value.Trim();
                                             this.xmlLocation = this.txtBoxXmllocation.Text;
                                         }
                                 }
-                                else if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_DB) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == ATTR_CAT + this.nummer.ToString()))
+                                else if ((this.nummer == 1 && reader.GetAttribute(0) == ATTR_DB) || (this.nummer != 1 && reader.GetAttribute(0) == ATTR_CAT + this.nummer.ToString()))
                                 {
                                     while (reader.Read())
                                         if (reader.NodeType == XmlNodeType.EndElement)
                                             break;
                                         else if (reader.NodeType == XmlNodeType.Text)
                                         {
-                                            this.cbxDatabase.Text = reader.Value.ToString().Trim();
-                                            this.catalog = this.cbxDatabase.Text.ToString().Trim();
+                                            this.cbxDatabase.Text = reader.Value.Trim();
+                                            this.catalog = this.cbxDatabase.Text.Trim();
                                         }
                                 }
-                                else if ((this.nummer == 1 && reader.GetAttribute(0).ToString() == ATTR_SERVER) || (this.nummer != 1 && reader.GetAttribute(0).ToString() == (ATTR_SERVER + this.nummer.ToString())))
+                                else if ((this.nummer == 1 && reader.GetAttribute(0) == ATTR_SERVER) || (this.nummer != 1 && reader.GetAttribute(0) == (ATTR_SERVER + this.nummer.ToString())))
                                 {
                                     while (reader.Read())
                                         if (reader.NodeType == XmlNodeType.EndElement)
                                             break;
                                         else if (reader.NodeType == XmlNodeType.Text)
                                         {
-                                            this.txtBoxServer.Text = reader.Value.ToString().Trim();
-                                            this.server = this.txtBoxServer.Text.ToString().Trim();
+                                            this.txtBoxServer.Text = reader.Value.Trim();
+                                            this.server = this.txtBoxServer.Text.Trim();
                                         }
                                 }
                             }
@@ -472,7 +472,7 @@ namespace ChangeSettingsRI2010
         #endregion
         private void cbxDatabase_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.catalog = this.cbxDatabase.Text.ToString().Trim();
+            this.catalog = this.cbxDatabase.Text.Trim();
         }
 
         private void txtBoxXmllocation_TextChanged(object sender, EventArgs e)
@@ -524,7 +524,7 @@ namespace ChangeSettingsRI2010
         /// </summary>
         private void txtBoxServer_TextChanged(object sender, EventArgs e)
         {
-            this.server = this.txtBoxServer.Text.ToString().Trim();
+            this.server = this.txtBoxServer.Text.Trim();
 
             // The match ignores case. When it hits, serverName is the part before the first
             // backslash, e.g. "srv01\Aca2010" gives "srv01".
